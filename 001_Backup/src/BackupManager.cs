@@ -1,0 +1,187 @@
+using System;
+using System.IO;
+
+using Backup.Backup;
+using Backup.Checksum;
+using Backup.Settings;
+
+namespace Backup
+{
+    /// <summary>
+    /// Drives one backup run and the rebuild of the latest file, using paths from the XML config
+    /// and sizes from IBackupSettings.
+    /// </summary>
+    public class BackupManager
+    {
+        private readonly IBackupSettings _backupSettings;
+
+        public ConfigSettings ConfigSettings
+        {
+            get;
+            private set;
+        }
+
+        public BackupManager(IBackupSettings backupSettings)
+        {
+            _backupSettings = backupSettings;
+            var configSettingsController = new ConfigSettingsReaderWriter(backupSettings.ConfigFilePath);
+            // LoadOrCreate returns null if the file exists but fails to deserialize, so later
+            // member access would throw.
+            ConfigSettings = configSettingsController.LoadOrCreate();
+        }
+
+        /// <summary>
+        /// Create a new backup of the new file
+        /// </summary>
+        /// <returns>A string with the result of the method </returns>
+        public string Backup()
+        {
+            // The checksum record size is the MD5 block size, not SectionSize; SectionSize only
+            // sets how many file bytes each checksum covers.
+            using (var checksumsFileManager = new ChecksumsFileManager(_backupSettings.ChecksumsFile, ChecksumBlock.Md5SizeBlock))
+            {
+                checksumsFileManager.OpenOrCreate();
+
+                // The patch file name comes straight from config, so every run appends to the same
+                // patch file.
+                var backupFileName = CreateBackupFileName();
+
+                using (var backupFileManager = new BackupFileManager(backupFileName))
+                {
+                    backupFileManager.OpenOrCreate();
+
+                    using (Stream newStream = File.OpenRead(ConfigSettings.NewFile))
+                    {
+                        var readBuffer = new byte[_backupSettings.SectionSize];
+                        // Result strings: "false" when nothing changed, "true" when only new
+                        // blocks were appended, and "FoundPrevPartsAndSuccess" when an existing
+                        // block changed.
+                        var status = "false";
+                        var flag = false;
+                        var idChecksum = 0;
+                        var offset = 0;
+
+                        //Compare blocks with the same id
+                        while (true)
+                        {
+                            // A short read is hashed over just the bytes read, so a partial last
+                            // block gets its own checksum.
+                            var numberOfBytesRead = newStream.Read(readBuffer, 0, _backupSettings.SectionSize);
+                            if (numberOfBytesRead == 0) break;
+                            var newChecksumBlock = ChecksumBlock.CreateByMd5(readBuffer, numberOfBytesRead);
+
+                            // Blocks are compared by position only, so inserting one byte near the
+                            // start shifts every later block and marks all of them as changed.
+                            if (idChecksum < checksumsFileManager.Count)
+                            {
+                                if (newChecksumBlock != checksumsFileManager[idChecksum])
+                                {
+                                    // Overwrites the stored checksum in place, so the next run
+                                    // compares against this version.
+                                    checksumsFileManager[idChecksum] = newChecksumBlock;
+                                    status = "true";
+                                    flag = true;
+                                    AddBackupSection(backupFileManager, readBuffer, offset, numberOfBytesRead);
+                                }
+                            }
+                            else
+                            {
+                                // Past the end of the stored checksums, every block is new and is
+                                // always written to the patch.
+                                checksumsFileManager.Add(newChecksumBlock);
+                                status = "true";
+                                AddBackupSection(backupFileManager, readBuffer, offset, numberOfBytesRead);
+                            }
+
+                            idChecksum++;
+                            // Offset is the byte position of the block in the new file, for
+                            // example the third 4096-byte block starts at 8192.
+                            offset += numberOfBytesRead;
+                        }
+
+                        // Removes a patch file that received no sections, so Patch never reads an
+                        // empty file.
+                        if (backupFileManager.IsEmpty)
+                        {
+                            backupFileManager.Close();
+                            File.Delete(backupFileName);
+                        }
+
+                        if (flag)
+                        {
+                            return "FoundPrevPartsAndSuccess";
+                        }
+                        return status;
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// Add a backup section
+        /// </summary>
+        /// <param name="backupFileManager">The backup file manager</param>
+        /// <param name="readBuffer">The buffer with the content of the section </param>
+        /// <param name="offset">The offset of the section </param>
+        /// <param name="count">The count of bytes in the section </param>
+        private static void AddBackupSection(BackupFileManager backupFileManager, byte[] readBuffer, int offset, int count)
+        {
+            // Copies only the bytes read, so stale tail bytes of the shared buffer are not saved
+            // for a short last block.
+            var contents = new byte[count];
+            Array.Copy(readBuffer, contents, count);
+            backupFileManager.Add(new BackupSection
+            {
+                Offset = offset,
+                Contents = contents
+            });
+        }
+        /// <summary>
+        /// Patch the original file crossed out the all backup files
+        /// </summary>
+        /// <param name="saveFile">Path of the save file </param>
+        public void Patch(string saveFile)
+        {
+            // Starts from a fresh copy of the original and overwrites any existing save file.
+            File.Copy(ConfigSettings.OriginalFile, saveFile, true);
+            using (var saveFileStream = File.OpenWrite(saveFile))
+            {
+                // Every file in the backup folder is treated as a patch, in the order GetFiles
+                // returns them; later sections overwrite earlier ones at the same offset.
+                var backupFiles = Directory.GetFiles(ConfigSettings.BackupFolder);
+                if (backupFiles.Length == 0) throw new Exception("No backup files.");
+
+                foreach (var backupFile in backupFiles)
+                {
+                    using (var backupFileManager = new BackupFileManager(backupFile))
+                    {
+                        backupFileManager.OpenOrCreate();
+
+                        foreach (var backupSection in (backupFileManager.ReadSections()))
+                        {
+                            // Seeking past the end grows the file, so appended blocks land at
+                            // their original offsets.
+                            saveFileStream.Seek(backupSection.Offset, SeekOrigin.Begin);
+                            saveFileStream.Write(backupSection.Contents, 0, backupSection.Contents.Length);
+                        }
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// Get the patch file name
+        /// </summary>
+        /// <returns>Returns prtfilename from config file</returns>
+        private string CreateBackupFileName()
+        {
+            return ConfigSettings.prtfilename;
+        }
+        /// <summary>
+        /// Save the settings from config file
+        /// </summary>
+        public void SaveConfigSettings()
+        {
+            var configSettingsController = new ConfigSettingsReaderWriter(_backupSettings.ConfigFilePath);
+            configSettingsController.Save(ConfigSettings);
+        }
+    }
+}
