@@ -145,9 +145,10 @@ namespace Backup
             File.Copy(ConfigSettings.OriginalFile, saveFile, true);
             using (var saveFileStream = File.OpenWrite(saveFile))
             {
-                // Every file in the backup folder is treated as a patch, in the order GetFiles
-                // returns them; later sections overwrite earlier ones at the same offset.
+                // Every file in the backup folder is treated as a patch, in ordinal name order;
+                // later sections overwrite earlier ones at the same offset.
                 var backupFiles = Directory.GetFiles(ConfigSettings.BackupFolder);
+                Array.Sort(backupFiles, StringComparer.Ordinal);
                 if (backupFiles.Length == 0) throw new Exception("No backup files.");
 
                 foreach (var backupFile in backupFiles)
