@@ -72,7 +72,7 @@ namespace Restore
                         dbsqlcon.Close();
 
                         //load from api
-                        Program.returnVals = Program.start_post("https://secure.backupprovider.example/domainmanager/backupapi.php", "email=" + System.Uri.EscapeDataString(Program.acc_username) + "&password=" + System.Uri.EscapeDataString(Program.acc_password) + "&cmd=login&version=2.0").Split('|');
+                        Program.returnVals = Program.start_post(Program.apiurl, "email=" + System.Uri.EscapeDataString(Program.acc_username) + "&password=" + System.Uri.EscapeDataString(Program.acc_password) + "&cmd=login&version=2.0").Split('|');
 
                         // The reply is split on '|' and fields 3, 5 and 7 to 11 are read. A
                         // shorter "ok" reply throws an index error, which the catch below reports.
