@@ -258,7 +258,7 @@ namespace Restore
                         //get version sub-dir path in local machine in cache so that we don't query the folder unneccessarily
 
                         //get the backup path from the _vs dir and substring to remove computername and base path
-                        string sourcePath = Alphaleonis.Win32.Filesystem.Path.GetDirectoryName(_ftp.CurrentDirectory).ToString().Replace(@"\", "/").Substring(Program.computername.Length);
+                        string sourcePath = (Alphaleonis.Win32.Filesystem.Path.GetDirectoryName(_ftp.CurrentDirectory).ToString().Replace(@"\", "/") + "/").Substring(Program.computername.Length);
                         // destPath mirrors the current folder under the computer's "_vs" tree,
                         // which is where the version copies are looked up.
                         string destPath = Program.computername + "_vs/" + sourcePath + "/";
