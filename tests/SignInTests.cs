@@ -83,9 +83,10 @@ namespace Tests
             return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(form);
         }
 
-        public static void Call(object form, string handler, EventArgs e = null)
+        /// <summary>Calls a form's method; with no arguments, as an event handler.</summary>
+        public static void Call(object form, string method, params object[] arguments)
         {
-            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(form, new object[] { null, e ?? EventArgs.Empty });
+            form.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(form, arguments.Length == 0 ? new object[] { null, EventArgs.Empty } : arguments);
         }
     }
 
@@ -103,7 +104,7 @@ namespace Tests
         {
             _account.WriteSettingsDb("me@example.com", "pass word", "");
             using (var status = new frmstatus())
-                Forms.Call(status, "backgroundWorker1_DoWork", new DoWorkEventArgs(null));
+                Forms.Call(status, "backgroundWorker1_DoWork", null, new DoWorkEventArgs(null));
 
             Assert.Equal("load_files_list", frmstatus.backgroundreturnstring);
             Assert.True(Program.usedsettingsFile);
