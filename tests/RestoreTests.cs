@@ -3,9 +3,12 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
+using Backup;
+using Backup.Settings;
 using Ionic.Zip;
 using KellermanSoftware.NetFtpLibrary;
 using Restore;
@@ -31,19 +34,54 @@ namespace Tests
             Add("PC1/_vs/Docs/report.txt.V1", "report v2");
             Add("PC1/_vs/Docs/report.txt.V2", "report v1");
             Add("PC2/other.txt", "other");
+            AddInParts("PC1/Docs/big.bin", "big123", Version(0), Version(1), Version(2));
             Run("start.sh", Folder + " ftpuser1 ftppass1");
         }
 
-        /// <summary>Zips the text as one entry named after the file, with the key as password.</summary>
-        public void Add(string path, string text, string entryName = null)
+        /// <summary>Zips the content as one entry named after the file, with the key as password.</summary>
+        public void Add(string path, string text)
+        {
+            Add(path, Encoding.UTF8.GetBytes(text));
+        }
+
+        private void Add(string path, byte[] content)
         {
             var file = Path.Combine(Folder, path);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             using (var zip = new ZipFile { Password = Key })
             {
-                zip.AddEntry(entryName ?? Path.GetFileName(path).Split(new[] { ".V" }, StringSplitOptions.None)[0], text);
+                zip.AddEntry(Path.GetFileName(path).Split(new[] { ".V" }, StringSplitOptions.None)[0], content);
                 zip.Save(file);
             }
+        }
+
+        /// <summary>Three blocks and a short one; version n changes the second block and grows by n bytes.</summary>
+        public static byte[] Version(int n)
+        {
+            return Enumerable.Range(0, 3 * BackupSettings.DefaultSectionSize + 100 + n).Select(i => (byte)(i / BackupSettings.DefaultSectionSize == 1 ? i + n : i)).ToArray();
+        }
+
+        /// <summary>
+        /// A file kept as a base plus patches, the patches made by the Backup library over each
+        /// version in turn: V0 holds the whole first version.
+        /// </summary>
+        private void AddInParts(string path, string partsName, params byte[][] versions)
+        {
+            var work = Folder + ".parts";
+            Directory.CreateDirectory(work);
+            var manager = new BackupManager(new BackupSettings(Path.Combine(work, "settings.xml"), Path.Combine(work, "checksums")));
+            for (var i = 0; i < versions.Length; i++)
+            {
+                File.WriteAllBytes(Path.Combine(work, "file"), versions[i]);
+                manager.ConfigSettings.NewFile = Path.Combine(work, "file");
+                manager.ConfigSettings.prtfilename = Path.Combine(work, partsName + ".V" + i + ".obprt");
+                manager.Backup();
+                Add(Path.Combine(path.Split('/')[0], "_mavbkparts", partsName + ".V" + i + ".obprt"), File.ReadAllBytes(manager.ConfigSettings.prtfilename));
+            }
+            Add(path, versions[0]);
+            Add(path + ".obpxml", File.ReadAllBytes(Path.Combine(work, "checksums")));
+            File.WriteAllLines(Path.Combine(Folder, path + ".obprts"), new[] { "obprts", versions.Last().Length + "|" + (versions.Length - 1) + "|0|" + partsName });
+            Directory.Delete(work, true);
         }
 
         private static void Run(string script, string arguments)
@@ -108,13 +146,18 @@ namespace Tests
             Forms.Call(files, "loadRemoteDirectory", folder);
         }
 
+        /// <summary>Selects the rows with these names; the list keeps a selection once its window exists, as on screen.</summary>
+        private static void Select(ListView list, params string[] names)
+        {
+            var handle = list.Handle;
+            foreach (ListViewItem item in list.Items)
+                item.Selected = names.Contains(item.Text);
+        }
+
         /// <summary>Restores the named rows as doDownload hands them to ProgressForm, and waits for the transfer.</summary>
         private ProgressForm Restore(frmfiles files, int version, params string[] names)
         {
-            // the list keeps a selection once its window exists, as on screen
-            var handle = List(files).Handle;
-            foreach (ListViewItem item in List(files).Items)
-                item.Selected = names.Contains(item.Text);
+            Select(List(files), names);
             ProgressForm.selectedfiles.Clear();
             ProgressForm.selectedDirs.Clear();
             var progress = new ProgressForm
@@ -160,7 +203,8 @@ namespace Tests
                 Assert.Matches(@"^4 top\.txt\|0\.\d\d KB\|.+\|1$", rows[2]);
                 Open(files, "Docs");
                 Assert.Equal("/PC1/Docs/", Forms.Field<ComboBox>(files, "cmboRemotePath").Text);
-                Assert.Matches(@"^4 report\.txt\|0\.\d\d KB\|.+\|3$", Rows(files)[2]);
+                Assert.Matches(@"^4 report\.txt\|0\.\d\d KB\|.+\|3$", Rows(files).Single(r => r.StartsWith("4 report.txt")));
+                Assert.Matches(@"\|-$", Rows(files).Single(r => r.StartsWith("4 big.bin")));
                 Open(files, "..");
                 Assert.Equal("/PC1/", Forms.Field<ComboBox>(files, "cmboRemotePath").Text);
             }
@@ -201,6 +245,55 @@ namespace Tests
                 using (var progress = Restore(files, 3, "report.txt"))
                     Assert.True(Forms.Field<bool>(progress, "requestedunavailableversion"));
                 Assert.Equal("report v3", Restored("PC1 (Version 3)/Docs/report.txt"));
+            }
+        }
+
+        [Fact]
+        public void RestoreAFileKeptInPartsNewestAndOlder()
+        {
+            using (var files = _backup.OpenFileList())
+            {
+                Open(files, "PC1");
+                Open(files, "Docs");
+                Restore(files, 0, "big.bin").Dispose();
+                Assert.Equal(BackupServerFixture.Version(2), File.ReadAllBytes(Path.Combine(_destination, "PC1 (Most Recent)/Docs/big.bin")));
+                Restore(files, 1, "big.bin").Dispose();
+                Assert.Equal(BackupServerFixture.Version(1), File.ReadAllBytes(Path.Combine(_destination, "PC1 (Version 1)/Docs/big.bin")));
+            }
+        }
+
+        [Fact]
+        public void VersionDetailsListsTheVersionsSortsByColumnAndPicksOne()
+        {
+            using (var files = _backup.OpenFileList())
+            {
+                Open(files, "PC1");
+                Open(files, "Docs");
+                Select(List(files), "report.txt");
+                using (var details = new frmversiondetail { _ftp = Forms.Field<FTP>(files, "_ftp"), lstremote = List(files), modcol = Forms.Field<ColumnHeader>(files, "Modified"), fsizecol = Forms.Field<ColumnHeader>(files, "FileSize") })
+                {
+                    Forms.Call(details, "frmversiondetail_Load");
+                    var rows = Forms.Field<ListView>(details, "listRemote");
+                    var deadline = DateTime.Now.AddSeconds(30);
+                    while (rows.Items.Count == 0 && DateTime.Now < deadline)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(20);
+                    }
+                    Func<string[]> versions = () => rows.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray();
+                    Assert.Equal(new[] { "0 (Most Recent)", "1", "2 (Oldest)" }, versions());
+
+                    Select(rows);
+                    Forms.Call(details, "listRemote_ColumnClick", null, new ColumnClickEventArgs(3));
+                    Assert.Equal(new[] { "0 (Most Recent)", "1", "2 (Oldest)" }, versions());
+                    Forms.Call(details, "listRemote_ColumnClick", null, new ColumnClickEventArgs(3));
+                    Assert.Equal(new[] { "2 (Oldest)", "1", "0 (Most Recent)" }, versions());
+
+                    rows.Items[1].Selected = true;
+                    Forms.Call(details, "btnrestore_Click");
+                    Assert.True(details.triggerdownload);
+                    Assert.Equal("1", details.triggerdownloadversion);
+                }
             }
         }
     }

@@ -102,7 +102,7 @@ namespace Restore
             this.Modified,
             this.Version,
             this.hiddendata});
-            this.listRemote.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
+            this.listRemote.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Clickable;
             this.listRemote.Location = new System.Drawing.Point(12, 32);
             this.listRemote.MultiSelect = false;
             this.listRemote.Name = "listRemote";

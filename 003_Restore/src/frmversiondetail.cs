@@ -326,9 +326,13 @@ namespace Restore
                 }
             }
 
+        /// <summary>
+        /// Sorts the rows by the clicked column, ascending and descending in turn.
+        /// </summary>
         private void listRemote_ColumnClick(object sender, ColumnClickEventArgs e)
         {
-
+            sortAscending = !sortAscending;
+            listRemote.ListViewItemSorter = new ListViewItemComparer(e.Column, sortAscending);
         }
 
         /// <summary>
