@@ -249,6 +249,36 @@ namespace Tests
         }
 
         [Fact]
+        public void AWrongKeyIsOfferedToBeEnteredAndTheRestoreRetried()
+        {
+            using (var files = _backup.OpenFileList())
+            {
+                Open(files, "PC1");
+                Program.encryptionKey = "wrongkey";
+                // answers the offer and the key dialog as the user would, on the thread that shows them
+                var answering = new Thread(() =>
+                {
+                    for (var deadline = DateTime.Now.AddSeconds(30); DateTime.Now < deadline && Program.encryptionKey != BackupServerFixture.Key; Thread.Sleep(100))
+                    {
+                        foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+                        {
+                            var key = form as frmenterkey;
+                            if (key != null)
+                                form.Invoke((Action)(() => { Forms.Field<TextBox>(key, "txtkey").Text = BackupServerFixture.Key; Forms.Call(key, "btnok_Click"); }));
+                            else if (form.GetType().Name == "MessageBoxForm" && form.IsHandleCreated)
+                                form.Invoke((Action)(() => form.DialogResult = DialogResult.Yes));
+                        }
+                    }
+                });
+                answering.Start();
+                Restore(files, 0, "top.txt").Dispose();
+                answering.Join();
+                Assert.Equal(BackupServerFixture.Key, Program.encryptionKey);
+                Assert.Equal("top", Restored("PC1 (Most Recent)/top.txt"));
+            }
+        }
+
+        [Fact]
         public void RestoreAFileKeptInPartsNewestAndOlder()
         {
             using (var files = _backup.OpenFileList())
