@@ -249,6 +249,18 @@ namespace Tests
         }
 
         [Fact]
+        public void RestoreAWholeComputerPickedAtTheTopInAnOlderVersion()
+        {
+            using (var files = _backup.OpenFileList())
+            {
+                Restore(files, 1, "PC1").Dispose();
+                Assert.Equal("report v2", Restored("PC1 (Version 1)/Docs/report.txt"));
+                Assert.Equal("notes", Restored("PC1 (Version 1)/Docs/Sub/notes.txt"));
+                Assert.Equal(BackupServerFixture.Version(1), File.ReadAllBytes(Path.Combine(_destination, "PC1 (Version 1)/Docs/big.bin")));
+            }
+        }
+
+        [Fact]
         public void AWrongKeyIsOfferedToBeEnteredAndTheRestoreRetried()
         {
             using (var files = _backup.OpenFileList())

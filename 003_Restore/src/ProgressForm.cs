@@ -124,7 +124,7 @@ namespace Restore
                             return;
                         }
                         else
-                            Program.computername = lstremote.SelectedItems[i].Text;
+                            Program.computername = _ftp.CurrentDirectory + lstremote.SelectedItems[i].Text + "/";
 
                     }
                     selectedDirs.Add(lstremote.SelectedItems[i].Text);
