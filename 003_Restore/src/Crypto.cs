@@ -19,10 +19,9 @@ namespace Restore
             using (var key = new Rfc2898DeriveBytes(sharedSecret, Salt, 1000))
             using (var aes = Aes.Create())
             {
-                aes.Key = key.GetBytes(32);
                 var iv = new byte[16];
                 Array.Copy(bytes, iv, 16);
-                using (var decryptor = aes.CreateDecryptor(aes.Key, iv))
+                using (var decryptor = aes.CreateDecryptor(key.GetBytes(32), iv))
                 using (var reader = new StreamReader(new CryptoStream(new MemoryStream(bytes, 16, bytes.Length - 16), decryptor, CryptoStreamMode.Read), Encoding.UTF8))
                 {
                     return reader.ReadToEnd();
