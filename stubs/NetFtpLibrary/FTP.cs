@@ -103,6 +103,7 @@ namespace KellermanSoftware.NetFtpLibrary
 
         public void Connect()
         {
+            if (_client != null) _client.Dispose();
             _client = new FtpClient(HostAddress, UserName, Password, Port);
             _client.Encoding = Utf8Mode == Utf8Mode.On_Auto ? Encoding.UTF8 : Encoding.ASCII;
             _client.Config.DataConnectionType = UsePassive ? FtpDataConnectionType.AutoPassive : FtpDataConnectionType.AutoActive;
