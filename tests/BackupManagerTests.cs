@@ -87,6 +87,13 @@ namespace Tests
             data = data.Concat(Bytes(50, 3)).ToArray();
             File.WriteAllBytes(PathOf("file.bin"), data);
             RunBackup("p.V3.obprt");
+            // V2 and V4 to V11 all change data[10]: V11 must win over V2 to V9
+            for (var version = 4; version <= 11; version++)
+            {
+                data[10] = (byte)version;
+                File.WriteAllBytes(PathOf("file.bin"), data);
+                RunBackup("p.V" + version + ".obprt");
+            }
 
             var manager = new BackupManager(new BackupSettings(PathOf("settings.xml"), PathOf("checksums")));
             manager.Patch(PathOf("rebuilt.bin"));

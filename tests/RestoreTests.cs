@@ -17,8 +17,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// A small backup served by the stubs/ftps script: two computers, nested folders, and a file with
-    /// two older versions under _vs. Each file is a zip protected with the account's key.
+    /// A small backup served by the stubs/ftps script: two computers, nested folders, and files with
+    /// older versions under _vs. Each file is a zip protected with the account's key.
     /// </summary>
     public class BackupServerFixture : IDisposable
     {
@@ -29,6 +29,7 @@ namespace Tests
         public BackupServerFixture()
         {
             Add("PC1/top.txt", "top");
+            Add("PC1/_vs/top.txt.V1", "top v1");
             Add("PC1/Docs/report.txt", "report v3");
             Add("PC1/Docs/Sub/notes.txt", "notes");
             Add("PC1/_vs/Docs/report.txt.V1", "report v2");
@@ -200,7 +201,7 @@ namespace Tests
                 Assert.Equal("/PC1/", Program.computername);
                 var rows = Rows(files);
                 Assert.Equal(new[] { "1 ..", "0 Docs" }, rows.Take(2));
-                Assert.Matches(@"^4 top\.txt\|0\.\d\d KB\|.+\|1$", rows[2]);
+                Assert.Matches(@"^4 top\.txt\|0\.\d\d KB\|.+\|2$", rows[2]);
                 Open(files, "Docs");
                 Assert.Equal("/PC1/Docs/", Forms.Field<ComboBox>(files, "cmboRemotePath").Text);
                 Assert.Matches(@"^4 report\.txt\|0\.\d\d KB\|.+\|3$", Rows(files).Single(r => r.StartsWith("4 report.txt")));

@@ -145,10 +145,11 @@ namespace Backup
             File.Copy(ConfigSettings.OriginalFile, saveFile, true);
             using (var saveFileStream = File.OpenWrite(saveFile))
             {
-                // Every file in the backup folder is treated as a patch, in ordinal name order;
-                // later sections overwrite earlier ones at the same offset.
+                // Every file in the backup folder is treated as a patch, in version order (the names
+                // differ only in the number, so a shorter name is a lower version); later sections
+                // overwrite earlier ones at the same offset.
                 var backupFiles = Directory.GetFiles(ConfigSettings.BackupFolder);
-                Array.Sort(backupFiles, StringComparer.Ordinal);
+                Array.Sort(backupFiles, (a, b) => a.Length != b.Length ? a.Length.CompareTo(b.Length) : string.CompareOrdinal(a, b));
                 if (backupFiles.Length == 0) throw new Exception("No backup files.");
 
                 foreach (var backupFile in backupFiles)

@@ -368,14 +368,14 @@ namespace Restore
                 {
 
 
-                    string key1 = Program.computername + "_vs/" + directorypath + "/" + filename + ".V" + i;
+                    string key1 = Program.computername + "_vs/" + path + ".V" + i;
 
                     if (Program.filewithparts.Contains(key1))
                     {
                         return "-";
                     }
 
-                    string key2 = Program.computername + "_vs/" + directorypath + "/" + filename;
+                    string key2 = Program.computername + "_vs/" + path;
                     if (Program.filewithparts.Contains(key2))
                     {
                         return "-";
