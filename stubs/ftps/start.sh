@@ -15,7 +15,7 @@ cat > "$state/vsftpd.conf" <<CONF
 listen=YES
 listen_address=127.0.0.1
 listen_port=990
-background=YES
+background=NO
 local_enable=YES
 write_enable=NO
 chroot_local_user=YES
@@ -37,6 +37,7 @@ pam_service_name=vsftpd
 secure_chroot_dir=/var/run/vsftpd/empty
 CONF
 "$(dirname "$0")/stop.sh"
-vsftpd "$state/vsftpd.conf"
+vsftpd "$state/vsftpd.conf" </dev/null >/dev/null 2>&1 &
+echo $! > "$state/vsftpd.pid"
 for _ in $(seq 50); do (exec 3<>/dev/tcp/127.0.0.1/990) 2>/dev/null && exit 0; sleep 0.1; done
 echo "vsftpd did not start" >&2; exit 1
