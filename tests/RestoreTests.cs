@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -24,7 +25,7 @@ namespace Tests
     {
         public const string Key = "thekey";
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "bk" + Guid.NewGuid().ToString("N"));
-        private static readonly string Scripts = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/ftps"));
+        private static readonly string Scripts = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(BackupServerFixture).Assembly.Location), "../../../../stubs/ftps"));
 
         public BackupServerFixture()
         {
@@ -103,6 +104,12 @@ namespace Tests
             Program.acc_versions = "4";
             Program.encryptionKey = Key;
             Program.usedsettingsFile = false;
+            return OpenSignedInFileList();
+        }
+
+        /// <summary>The file list as frmstatus opens it once signed in.</summary>
+        public static frmfiles OpenSignedInFileList()
+        {
             var files = new frmfiles();
             Forms.Call(files, "frmfiles_Load");
             Forms.Call(files, "timer1_Tick");
@@ -116,14 +123,16 @@ namespace Tests
         }
     }
 
-    public class RestoreTests : IClassFixture<BackupServerFixture>, IDisposable
+    public class RestoreTests : IClassFixture<BackupServerFixture>, IClassFixture<AccountFixture>, IDisposable
     {
         private readonly BackupServerFixture _backup;
+        private readonly AccountFixture _account;
         private readonly string _destination = Path.Combine(Path.GetTempPath(), "rd" + Guid.NewGuid().ToString("N"));
 
-        public RestoreTests(BackupServerFixture backup)
+        public RestoreTests(BackupServerFixture backup, AccountFixture account)
         {
             _backup = backup;
+            _account = account;
             Directory.CreateDirectory(_destination);
         }
 
@@ -158,9 +167,7 @@ namespace Tests
         /// <summary>Restores the named rows as doDownload hands them to ProgressForm, and waits for the transfer.</summary>
         private ProgressForm Restore(frmfiles files, int version, params string[] names)
         {
-            Select(List(files), names);
-            ProgressForm.selectedfiles.Clear();
-            ProgressForm.selectedDirs.Clear();
+            Pick(files, names);
             var progress = new ProgressForm
             {
                 lstremote = List(files), _ftp = Forms.Field<FTP>(files, "_ftp"), versionnumber = version,
@@ -177,6 +184,59 @@ namespace Tests
             SynchronizationContext.SetSynchronizationContext(context);
             Assert.True(done.WaitOne(60000));
             return progress;
+        }
+
+        /// <summary>Selects the rows to restore; ProgressForm keeps what is left of an earlier restore.</summary>
+        private static void Pick(frmfiles files, string[] names)
+        {
+            Select(List(files), names);
+            ProgressForm.selectedfiles.Clear();
+            ProgressForm.selectedDirs.Clear();
+        }
+
+        /// <summary>Restores the named rows into the destination with the Restore button, as the program does.</summary>
+        private void Download(frmfiles files, params string[] names)
+        {
+            Pick(files, names);
+            Forms.Field<TextBox>(files, "txtrestorelocal").Text = _destination;
+            Forms.Call(files, "button1_Click");
+        }
+
+        /// <summary>
+        /// Runs ACTION while another thread answers its dialogs, on the thread that shows them, as the
+        /// user would: ANSWER picks a message box's button from its caption, and KEY, where given, is
+        /// entered in the key dialog.
+        /// </summary>
+        private static void Answering(Action action, Func<string, DialogResult> answer, string key = null)
+        {
+            var finished = false;
+            var answering = new Thread(() =>
+            {
+                for (; !finished; Thread.Sleep(100))
+                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.IsHandleCreated).ToList())
+                        try
+                        {
+                            var keyDialog = form as frmenterkey;
+                            if (form.GetType().Name == "MessageBoxForm")
+                                form.Invoke((Action)(() => form.DialogResult = answer(form.Text)));
+                            else if (keyDialog != null && key != null)
+                                form.Invoke((Action)(() => { Forms.Field<TextBox>(keyDialog, "txtkey").Text = key; Forms.Call(keyDialog, "btnok_Click"); }));
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            // closed meanwhile
+                        }
+            });
+            answering.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                finished = true;
+                answering.Join();
+            }
         }
 
         private class HeldBackContext : SynchronizationContext
@@ -268,26 +328,67 @@ namespace Tests
             {
                 Open(files, "PC1");
                 Program.encryptionKey = "wrongkey";
-                // answers the offer and the key dialog as the user would, on the thread that shows them
-                var answering = new Thread(() =>
-                {
-                    for (var deadline = DateTime.Now.AddSeconds(30); DateTime.Now < deadline && Program.encryptionKey != BackupServerFixture.Key; Thread.Sleep(100))
-                    {
-                        foreach (var form in Application.OpenForms.Cast<Form>().ToList())
-                        {
-                            var key = form as frmenterkey;
-                            if (key != null)
-                                form.Invoke((Action)(() => { Forms.Field<TextBox>(key, "txtkey").Text = BackupServerFixture.Key; Forms.Call(key, "btnok_Click"); }));
-                            else if (form.GetType().Name == "MessageBoxForm" && form.IsHandleCreated)
-                                form.Invoke((Action)(() => form.DialogResult = DialogResult.Yes));
-                        }
-                    }
-                });
-                answering.Start();
-                Restore(files, 0, "top.txt").Dispose();
-                answering.Join();
+                Answering(() => Restore(files, 0, "top.txt").Dispose(), caption => DialogResult.Yes, BackupServerFixture.Key);
                 Assert.Equal(BackupServerFixture.Key, Program.encryptionKey);
                 Assert.Equal("top", Restored("PC1 (Most Recent)/top.txt"));
+            }
+        }
+
+        [Fact]
+        public void BackupsArePausedWhileRestoringAndReEnabledOnLeaving()
+        {
+            _account.WriteSettingsDb("me@example.com", "pass word", "");
+            using (var status = new frmstatus())
+                Forms.Call(status, "backgroundWorker1_DoWork", null, new DoWorkEventArgs(null));
+            using (var files = BackupServerFixture.OpenSignedInFileList())
+            {
+                var pause = Forms.Field<CheckBox>(files, "chkpausebackups");
+                Assert.True(pause.Enabled && pause.Checked);
+                Open(files, "PC1");
+                Answering(() => Download(files, "top.txt"), caption => DialogResult.No);
+                Assert.Equal("top", Restored("PC1 (Most Recent)/top.txt"));
+                Assert.Equal(1, BackupDisabled());
+
+                Answering(() => Forms.Call(files, "frmfiles_FormClosing", null, new FormClosingEventArgs(CloseReason.UserClosing, false)), caption => DialogResult.Yes);
+                Assert.Equal(0, BackupDisabled());
+            }
+        }
+
+        private static int BackupDisabled()
+        {
+            using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(Program.mavdbpath, "settings.db")))
+            {
+                connection.Open();
+                return Convert.ToInt32(new SQLiteCommand("SELECT backupdisabled FROM mysettings", connection).ExecuteScalar());
+            }
+        }
+
+        [Fact]
+        public void CancelConfirmedFetchesNoFurtherFileAndLogsNoCompletion()
+        {
+            using (var files = _backup.OpenFileList())
+            {
+                Open(files, "PC1");
+                Open(files, "Docs");
+                ProgressForm progress = null;
+                // Cancel is clicked, and confirmed, as report.txt's transfer ends
+                FTP.TransferCompleteEventHandler cancel = (sender, e) =>
+                {
+                    progress = Application.OpenForms.OfType<ProgressForm>().Single();
+                    progress.Invoke((Action)(() => Forms.Call(progress, "btnClose_Click")));
+                };
+                var ftp = Forms.Field<FTP>(files, "_ftp");
+                ftp.TransferCompleteEvent += cancel;
+                Answering(() => Download(files, "report.txt", "Sub"), caption => caption == "Cancel?" ? DialogResult.Yes : DialogResult.No);
+                ftp.TransferCompleteEvent -= cancel;
+                // the window may close before its transfer has ended; the transfer's completion then comes later
+                var worker = Forms.Field<BackgroundWorker>(progress, "backgroundWorker1");
+                for (var deadline = DateTime.Now.AddSeconds(30); worker.IsBusy && DateTime.Now < deadline; Thread.Sleep(20))
+                    Application.DoEvents();
+
+                Assert.Equal("report v3", Restored("PC1 (Most Recent)/Docs/report.txt"));
+                Assert.False(File.Exists(Path.Combine(_destination, "PC1 (Most Recent)/Docs/Sub/notes.txt")));
+                Assert.DoesNotContain("Restore Complete", File.ReadAllText(Path.Combine(_destination, "_temp", "restore.log")));
             }
         }
 

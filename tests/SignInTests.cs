@@ -45,7 +45,7 @@ namespace Tests
             using (var connection = new SQLiteConnection("Data Source=" + Path.Combine(Folder, "settings.db")))
             {
                 connection.Open();
-                new SQLiteCommand(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "settings.sql")), connection).ExecuteNonQuery();
+                new SQLiteCommand(File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(AccountFixture).Assembly.Location), "settings.sql")), connection).ExecuteNonQuery();
                 var insert = new SQLiteCommand("INSERT INTO mysettings (uname, password, encryption) VALUES (@u, @p, @k)", connection);
                 insert.Parameters.AddWithValue("@u", uname);
                 insert.Parameters.AddWithValue("@p", Encrypt(password, "SETTINGS_KEY_PLACEHOLDER"));
