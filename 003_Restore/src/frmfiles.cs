@@ -353,10 +353,6 @@ namespace Restore
                 // "1".
                 path = path.Substring(Program.computername.Length);
 
-                string directorypath = Alphaleonis.Win32.Filesystem.Path.GetDirectoryName(path);
-                    directorypath = directorypath.ToString().Replace(@"\", "/");
-                string filename  = Alphaleonis.Win32.Filesystem.Path.GetFileName(path);
-
                 //skip lookup if part file
 
                 if (Program.filewithparts.Contains(Program.computername + path))
