@@ -239,6 +239,13 @@ namespace Tests
             }
         }
 
+        /// <summary>Handles this thread's window messages until DONE holds, for 30 seconds at most.</summary>
+        private static void PumpUntil(Func<bool> done)
+        {
+            for (var deadline = DateTime.Now.AddSeconds(30); !done() && DateTime.Now < deadline; Thread.Sleep(20))
+                Application.DoEvents();
+        }
+
         private class HeldBackContext : SynchronizationContext
         {
             public override void Post(SendOrPostCallback callback, object state)
@@ -383,8 +390,7 @@ namespace Tests
                 ftp.TransferCompleteEvent -= cancel;
                 // the window may close before its transfer has ended; the transfer's completion then comes later
                 var worker = Forms.Field<BackgroundWorker>(progress, "backgroundWorker1");
-                for (var deadline = DateTime.Now.AddSeconds(30); worker.IsBusy && DateTime.Now < deadline; Thread.Sleep(20))
-                    Application.DoEvents();
+                PumpUntil(() => !worker.IsBusy);
 
                 Assert.Equal("report v3", Restored("PC1 (Most Recent)/Docs/report.txt"));
                 Assert.False(File.Exists(Path.Combine(_destination, "PC1 (Most Recent)/Docs/Sub/notes.txt")));
@@ -418,12 +424,7 @@ namespace Tests
                 {
                     Forms.Call(details, "frmversiondetail_Load");
                     var rows = Forms.Field<ListView>(details, "listRemote");
-                    var deadline = DateTime.Now.AddSeconds(30);
-                    while (rows.Items.Count == 0 && DateTime.Now < deadline)
-                    {
-                        Application.DoEvents();
-                        Thread.Sleep(20);
-                    }
+                    PumpUntil(() => rows.Items.Count > 0);
                     Func<string[]> versions = () => rows.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray();
                     Assert.Equal(new[] { "0 (Most Recent)", "1", "2 (Oldest)" }, versions());
 
