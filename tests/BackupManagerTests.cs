@@ -56,8 +56,8 @@ namespace Tests
             var data = Bytes(2 * Block + 100, 1);
             File.WriteAllBytes(PathOf("file.bin"), data);
             Assert.Equal("true", RunBackup("p.V1.obprt"));
-            // each section is offset, length and contents
-            Assert.Equal(3 * 8 + data.Length, PatchSize("p.V1.obprt"));
+            // each section is offset, length and contents; an empty one at the file's length ends the patch
+            Assert.Equal(4 * 8 + data.Length, PatchSize("p.V1.obprt"));
 
             Assert.Equal("false", RunBackup("p.V2.obprt"));
             Assert.False(File.Exists(PathOf(Path.Combine("parts", "p.V2.obprt"))));
@@ -65,12 +65,12 @@ namespace Tests
             data[Block + 5] ^= 0xFF;
             File.WriteAllBytes(PathOf("file.bin"), data);
             Assert.Equal("FoundPrevPartsAndSuccess", RunBackup("p.V3.obprt"));
-            Assert.Equal(8 + Block, PatchSize("p.V3.obprt"));
+            Assert.Equal(2 * 8 + Block, PatchSize("p.V3.obprt"));
 
             // the short last block grows to a whole one, and a short new block follows it
             File.WriteAllBytes(PathOf("file.bin"), data.Concat(Bytes(Block, 9)).ToArray());
             Assert.Equal("FoundPrevPartsAndSuccess", RunBackup("p.V4.obprt"));
-            Assert.Equal(2 * 8 + Block + 100, PatchSize("p.V4.obprt"));
+            Assert.Equal(3 * 8 + Block + 100, PatchSize("p.V4.obprt"));
         }
 
         [Fact]
@@ -96,6 +96,16 @@ namespace Tests
             }
 
             var manager = new BackupManager(new BackupSettings(PathOf("settings.xml"), PathOf("checksums")));
+            manager.Patch(PathOf("rebuilt.bin"));
+            Assert.Equal(data, File.ReadAllBytes(PathOf("rebuilt.bin")));
+
+            // V12 is shorter than the original, cut inside its second block; V13 brings the cut blocks back unchanged
+            File.WriteAllBytes(PathOf("file.bin"), data.Take(Block + 10).ToArray());
+            Assert.Equal("FoundPrevPartsAndSuccess", RunBackup("p.V12.obprt"));
+            manager.Patch(PathOf("rebuilt.bin"));
+            Assert.Equal(data.Take(Block + 10), File.ReadAllBytes(PathOf("rebuilt.bin")));
+            File.WriteAllBytes(PathOf("file.bin"), data);
+            RunBackup("p.V13.obprt");
             manager.Patch(PathOf("rebuilt.bin"));
             Assert.Equal(data, File.ReadAllBytes(PathOf("rebuilt.bin")));
 

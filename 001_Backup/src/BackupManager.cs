@@ -25,8 +25,7 @@ namespace Backup
         {
             _backupSettings = backupSettings;
             var configSettingsController = new ConfigSettingsReaderWriter(backupSettings.ConfigFilePath);
-            // LoadOrCreate returns null if the file exists but fails to deserialize, so later
-            // member access would throw.
+            // LoadOrCreate throws if the file exists but cannot be read.
             ConfigSettings = configSettingsController.LoadOrCreate();
         }
 
@@ -55,7 +54,7 @@ namespace Backup
                         var readBuffer = new byte[_backupSettings.SectionSize];
                         // Result strings: "false" when nothing changed, "true" when only new
                         // blocks were appended, and "FoundPrevPartsAndSuccess" when an existing
-                        // block changed.
+                        // block changed or was dropped.
                         var status = "false";
                         var flag = false;
                         var idChecksum = 0;
@@ -98,6 +97,17 @@ namespace Backup
                             // example the third 4096-byte block starts at 8192.
                             offset += numberOfBytesRead;
                         }
+
+                        // A new file with fewer blocks than the last run drops their checksums.
+                        if (idChecksum < checksumsFileManager.Count)
+                        {
+                            checksumsFileManager.Truncate(idChecksum);
+                            status = "true";
+                            flag = true;
+                        }
+                        // A written patch ends with an empty section at the new file's length, so
+                        // Patch cuts a file that got shorter.
+                        if (status != "false") AddBackupSection(backupFileManager, readBuffer, offset, 0);
 
                         // Removes a patch file that received no sections, so Patch never reads an
                         // empty file.
@@ -164,6 +174,8 @@ namespace Backup
                             // their original offsets.
                             saveFileStream.Seek(backupSection.Offset, SeekOrigin.Begin);
                             saveFileStream.Write(backupSection.Contents, 0, backupSection.Contents.Length);
+                            // The empty section that ends a patch gives the new file's length.
+                            if (backupSection.Contents.Length == 0) saveFileStream.SetLength(backupSection.Offset);
                         }
                     }
                 }
