@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 namespace Backup
 {
     /// <summary>
-    /// Swallows all exceptions, so callers see only a default value or false.
+    /// Open reports a file it cannot read; Save swallows all exceptions and gives false.
     /// </summary>
     public class XmlHelper
     {
@@ -26,11 +26,9 @@ namespace Backup
                     return (T)serializer.Deserialize(reader);
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                // On any read or parse error this returns default(T), which is null for reference
-                // types.
-                return default(T);
+                throw new InvalidDataException("The file " + fileName + " cannot be read: " + e.Message, e);
             }
         }
 

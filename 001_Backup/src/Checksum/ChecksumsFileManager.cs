@@ -55,8 +55,6 @@ namespace Backup.Checksum
         {
             get
             {
-                // Index == Count passes the check, so the getter then throws in ReadBlock and the
-                // setter appends a record.
                 CheckIndex(index);
                 SetPosition(index);
                 return ReadBlock();
@@ -135,8 +133,7 @@ namespace Backup.Checksum
         /// <param name="index">The Position to check</param>
         private void CheckIndex(long index)
         {
-            // Count is allowed as the one-past-end position.
-            if (index < 0 || index > Count) throw new IndexOutOfRangeException();
+            if (index < 0 || index >= Count) throw new IndexOutOfRangeException();
         }
 
         /// <summary>

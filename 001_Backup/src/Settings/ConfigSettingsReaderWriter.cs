@@ -21,7 +21,7 @@ namespace Backup.Settings
         public ConfigSettings LoadOrCreate()
         {
             // A missing file gives defaults and is written to disk; an unreadable existing one
-            // gives null.
+            // throws.
             ConfigSettings configSettings;
             if (File.Exists(_filePath))
                 configSettings = XmlHelper.Open<ConfigSettings>(_filePath);
