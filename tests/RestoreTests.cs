@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data.SQLite;
 using System.Diagnostics;
@@ -36,6 +37,7 @@ namespace Tests
             Add("PC1/_vs/Docs/report.txt.V1", "report v2");
             Add("PC1/_vs/Docs/report.txt.V2", "report v1");
             Add("PC2/other.txt", "other");
+            File.WriteAllText(Path.Combine(Folder, "PC2", "broken.txt"), "a damaged archive");
             AddInParts("PC1/Docs/big.bin", "big123", Version(0), Version(1), Version(2));
             Run("start.sh", Folder + " ftpuser1 ftppass1");
         }
@@ -275,6 +277,37 @@ namespace Tests
                 Assert.Matches(@"\|-$", Rows(files).Single(r => r.StartsWith("4 big.bin")));
                 Open(files, "..");
                 Assert.Equal("/PC1/", Forms.Field<ComboBox>(files, "cmboRemotePath").Text);
+            }
+        }
+
+        [Fact]
+        public void BrowseReportsARefusedLoginAndAFailedVersionListing()
+        {
+            var captions = new List<string>();
+            Func<string, DialogResult> answer = caption => { captions.Add(caption); return DialogResult.OK; };
+            using (var files = new frmfiles())
+            {
+                Program.ftp_server = "127.0.0.1";
+                Program.ftp_username = "ftpuser1";
+                Program.ftp_password = "wrong";
+                Forms.Call(files, "frmfiles_Load");
+                Answering(() => Forms.Call(files, "timer1_Tick"), answer);
+            }
+            // the connection dropped before the version folder is listed
+            using (var status = new frmstatus { _ftp = new FTP("", ""), backgroundworkingon = "loadversions", directorytoload = "/PC1/_vs/" })
+                Answering(() => Forms.Call(status, "backgroundWorker1_DoWork", null, new DoWorkEventArgs(null)), answer);
+            Assert.Equal(new[] { "Connection Error", "" }, captions);
+        }
+
+        [Fact]
+        public void ACorruptArchiveIsNotCountedAsRestored()
+        {
+            using (var files = _backup.OpenFileList())
+            {
+                Open(files, "PC2");
+                Answering(() => Download(files, "broken.txt"), caption => DialogResult.No);
+                Assert.False(File.Exists(Path.Combine(_destination, "PC2 (Most Recent)/broken.txt")));
+                Assert.Contains("Restore Complete but was unable to download all files", File.ReadAllText(Path.Combine(_destination, "_temp", "restore.log")));
             }
         }
 

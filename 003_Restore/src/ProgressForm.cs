@@ -528,6 +528,8 @@ namespace Restore
             }
             catch (System.Exception e)
             {
+                // The transfer was counted as done, but no file came of it.
+                filesDownloaded--;
                 Program.logThis("Decryption Error: " + e.Message, tempdownloaddir);
             }
         }

@@ -326,7 +326,7 @@ namespace Restore
                 }
             }
 
-            if (_ftp.CurrentDirectory != string.Empty && !cmboRemotePath.Items.Contains("/" + _ftp.CurrentDirectory))
+            if (_ftp.CurrentDirectory != string.Empty && !cmboRemotePath.Items.Contains(_ftp.CurrentDirectory))
                 cmboRemotePath.Items.Add(_ftp.CurrentDirectory);
 
             cmboRemotePath.SelectedItem = _ftp.CurrentDirectory;
@@ -414,10 +414,10 @@ namespace Restore
             _ftp.UserName = Program.ftp_username;
             _ftp.PadCrc = true;
             _ftp.CheckXCrc = true;
-            _ftp.Connect();
 
             try
             {
+                _ftp.Connect();
                 loadRemoteDirectory(string.Empty);
             }
             catch (System.Exception ex)

@@ -54,22 +54,25 @@ namespace Restore
                     if (System.IO.File.Exists(Program.mavdbpath +"\\" + "settings.db"))
                     {
                         //load settings from settings.db
-                        SQLiteConnection dbsqlcon = new SQLiteConnection("Data Source=" + Program.mavdbpath + "\\" + "settings.db");
-                        dbsqlcon.Open();
-                        string mysql = "select * FROM mysettings";
-                        var dbsqlcmd = new SQLiteCommand(mysql, dbsqlcon);
-                        SQLiteDataReader dbstrdr1 = dbsqlcmd.ExecuteReader();
-
-                        // Only the first row of mysettings is read. With no row, the account
-                        // fields keep whatever values they already held.
-                        if (dbstrdr1.Read())
+                        using (SQLiteConnection dbsqlcon = new SQLiteConnection("Data Source=" + Program.mavdbpath + "\\" + "settings.db"))
                         {
-                            Program.acc_username = dbstrdr1["uname"].ToString();
-                            Program.acc_password = Crypto.DecryptStringAES(dbstrdr1["password"].ToString(), "SETTINGS_KEY_PLACEHOLDER");
-                            Program.encryptionKey = dbstrdr1["encryption"].ToString();
+                            dbsqlcon.Open();
+                            string mysql = "select * FROM mysettings";
+                            var dbsqlcmd = new SQLiteCommand(mysql, dbsqlcon);
+                            using (SQLiteDataReader dbstrdr1 = dbsqlcmd.ExecuteReader())
+                            {
+                                // Only the first row of mysettings is read. With no row, the account
+                                // fields keep whatever values they already held.
+                                if (dbstrdr1.Read())
+                                {
+                                    Program.acc_username = dbstrdr1["uname"].ToString();
+                                    Program.acc_password = Crypto.DecryptStringAES(dbstrdr1["password"].ToString(), "SETTINGS_KEY_PLACEHOLDER");
+                                    Program.encryptionKey = dbstrdr1["encryption"].ToString();
+                                }
+                                dbstrdr1.Close();
+                            }
+                            dbsqlcon.Close();
                         }
-                        dbstrdr1.Close();
-                        dbsqlcon.Close();
 
                         //load from api
                         Program.returnVals = Program.start_post(Program.apiurl, "email=" + System.Uri.EscapeDataString(Program.acc_username) + "&password=" + System.Uri.EscapeDataString(Program.acc_password) + "&cmd=login&version=2.0").Split('|');
@@ -204,7 +207,7 @@ namespace Restore
                     }
                 }
                 catch (Exception ex) {
-                    Console.WriteLine("errror: " + ex.Message);
+                    MessageBox.Show("Error: " + ex.Message);
                 }
 
             }
