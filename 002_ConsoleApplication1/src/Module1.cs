@@ -60,9 +60,15 @@ namespace ConsoleApplication1
             {
                 Console.WriteLine(ex.Message);
                 // AbortBackup runs on a failure at any step, including before InitializeForBackup
-                // has completed.
-                backupComponents.AbortBackup();
-                backupComponents.Dispose();
+                // has completed; the components are disposed even if it throws.
+                try
+                {
+                    backupComponents.AbortBackup();
+                }
+                finally
+                {
+                    backupComponents.Dispose();
+                }
             }
         }
     }
