@@ -56,7 +56,7 @@ namespace Backup
                         // blocks were appended, and "FoundPrevPartsAndSuccess" when an existing
                         // block changed or was dropped.
                         var status = "false";
-                        var flag = false;
+                        var foundPrevParts = false;
                         var idChecksum = 0;
                         var offset = 0;
 
@@ -79,7 +79,7 @@ namespace Backup
                                     // compares against this version.
                                     checksumsFileManager[idChecksum] = newChecksumBlock;
                                     status = "true";
-                                    flag = true;
+                                    foundPrevParts = true;
                                     AddBackupSection(backupFileManager, readBuffer, offset, numberOfBytesRead);
                                 }
                             }
@@ -103,7 +103,7 @@ namespace Backup
                         {
                             checksumsFileManager.Truncate(idChecksum);
                             status = "true";
-                            flag = true;
+                            foundPrevParts = true;
                         }
                         // A written patch ends with an empty section at the new file's length, so
                         // Patch cuts a file that got shorter.
@@ -117,7 +117,7 @@ namespace Backup
                             File.Delete(backupFileName);
                         }
 
-                        if (flag)
+                        if (foundPrevParts)
                         {
                             return "FoundPrevPartsAndSuccess";
                         }
@@ -168,7 +168,7 @@ namespace Backup
                     {
                         backupFileManager.OpenOrCreate();
 
-                        foreach (var backupSection in (backupFileManager.ReadSections()))
+                        foreach (var backupSection in backupFileManager.ReadSections())
                         {
                             // Seeking past the end grows the file, so appended blocks land at
                             // their original offsets.

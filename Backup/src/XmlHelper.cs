@@ -44,9 +44,9 @@ namespace Backup
             try
             {
                 var serializer = new XmlSerializer(typeof(T));
-                using (StreamWriter writter = new StreamWriter(fileName))
+                using (StreamWriter writer = new StreamWriter(fileName))
                 {
-                    using (XmlWriter xmlWriter = XmlWriter.Create(writter))
+                    using (XmlWriter xmlWriter = XmlWriter.Create(writer))
                     {
                         serializer.Serialize(xmlWriter, data);
                         return true;

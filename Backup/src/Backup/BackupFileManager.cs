@@ -21,7 +21,7 @@ namespace Backup.Backup
         private Stream _stream;
 
         /// <summary>
-        /// Constructor of PatchFileManager class
+        /// Constructor of BackupFileManager class
         /// </summary>
         /// <param name="filePath">Patch file that is to be managed</param>
         internal BackupFileManager(string filePath)

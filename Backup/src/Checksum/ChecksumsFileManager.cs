@@ -13,7 +13,7 @@ namespace Backup.Checksum
         private Stream _stream;
 
         /// <summary>
-        /// Constructor of ChechsumsFileManager class
+        /// Constructor of ChecksumsFileManager class
         /// </summary>
         /// <param name="filePath">Path of checksums file </param>
         /// <param name="sizeBlock">Size of Md5Blocks</param>
