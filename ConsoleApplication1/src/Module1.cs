@@ -11,9 +11,9 @@ namespace ConsoleApplication1
         [STAThread]
         public static void Main()
         {
-            IVssImplementation VssImplementation = VssUtils.LoadImplementation();
+            IVssImplementation vssImplementation = VssUtils.LoadImplementation();
 
-            IVssBackupComponents backupComponents = VssImplementation.CreateVssBackupComponents();
+            IVssBackupComponents backupComponents = vssImplementation.CreateVssBackupComponents();
 
             try
             {
@@ -31,8 +31,8 @@ namespace ConsoleApplication1
 
                 Console.WriteLine("AddToSnapshotSet");
                 // Adds the C: volume with Guid.Empty as the provider, which lets VSS pick the
-                // provider; the returned snapshot id is never read again.
-                Guid snapshotId = backupComponents.AddToSnapshotSet("c:\\", Guid.Empty);
+                // provider; the returned snapshot id is not needed.
+                backupComponents.AddToSnapshotSet("c:\\", Guid.Empty);
 
                 Console.WriteLine("PrepareForBackup");
                 backupComponents.PrepareForBackup();
