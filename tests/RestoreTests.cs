@@ -201,7 +201,7 @@ namespace Tests
         {
             Pick(files, names);
             Forms.Field<TextBox>(files, "txtrestorelocal").Text = _destination;
-            Forms.Call(files, "button1_Click");
+            Forms.Call(files, "btnrestore_Click");
         }
 
         /// <summary>

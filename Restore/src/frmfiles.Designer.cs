@@ -37,7 +37,7 @@ namespace Restore
             this.Modified = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
             this.Versions = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
             this.ListImageList = new System.Windows.Forms.ImageList(this.components);
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnrestore = new System.Windows.Forms.Button();
             this.label2 = new System.Windows.Forms.Label();
             this.txtrestorelocal = new System.Windows.Forms.TextBox();
             this.btnselrestorelocal = new System.Windows.Forms.Button();
@@ -128,15 +128,15 @@ namespace Restore
             this.ListImageList.Images.SetKeyName(5, "pdf.ico");
             this.ListImageList.Images.SetKeyName(6, "computer.ico");
             // 
-            // button1
+            // btnrestore
             // 
-            this.button1.Location = new System.Drawing.Point(744, 78);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 40);
-            this.button1.TabIndex = 20;
-            this.button1.Text = "&Restore";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnrestore.Location = new System.Drawing.Point(744, 78);
+            this.btnrestore.Name = "btnrestore";
+            this.btnrestore.Size = new System.Drawing.Size(75, 40);
+            this.btnrestore.TabIndex = 20;
+            this.btnrestore.Text = "&Restore";
+            this.btnrestore.UseVisualStyleBackColor = true;
+            this.btnrestore.Click += new System.EventHandler(this.btnrestore_Click);
             // 
             // label2
             // 
@@ -331,7 +331,7 @@ namespace Restore
             this.Controls.Add(this.btnselrestorelocal);
             this.Controls.Add(this.txtrestorelocal);
             this.Controls.Add(this.label2);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btnrestore);
             this.Controls.Add(this.listRemote);
             this.Controls.Add(this.label1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
@@ -357,7 +357,7 @@ namespace Restore
         private System.Windows.Forms.ColumnHeader FileName;
         private System.Windows.Forms.ColumnHeader FileSize;
         private System.Windows.Forms.ColumnHeader Modified;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnrestore;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.TextBox txtrestorelocal;
         private System.Windows.Forms.Button btnselrestorelocal;

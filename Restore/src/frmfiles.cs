@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 using Alphaleonis.Win32.Filesystem;
 using KellermanSoftware.NetFtpLibrary;
-using Restore;
 
 namespace Restore
 {
@@ -76,13 +75,13 @@ namespace Restore
                     if (i == Convert.ToInt32(Program.acc_versions) - 1)
                     {
                         vername = "Version " + i + " (Oldest)";
-                        (contextMenuStrip1.Items[0] as ToolStripMenuItem).DropDownItems.Add("Version " + i + " (Oldest)", null, versionSubmenuClick);
+                        mnurestore.DropDownItems.Add("Version " + i + " (Oldest)", null, versionSubmenuClick);
                         cmbversions.Items.Add(new itemData(vername, i.ToString()));
 
                     }
                     else
                     {
-                        (contextMenuStrip1.Items[0] as ToolStripMenuItem).DropDownItems.Add("Version " + i, null, versionSubmenuClick);
+                        mnurestore.DropDownItems.Add("Version " + i, null, versionSubmenuClick);
                         vername = "Version " + i;
                         cmbversions.Items.Add(new itemData(vername, i.ToString()));
                     }
@@ -211,7 +210,7 @@ namespace Restore
                             listviewitem.ImageIndex = 6;
                             listRemote.Items.Add(listviewitem);
                         }
-                        else if (_ftp.CurrentDirectory.ToString().Split('/').Length == 3)
+                        else if (_ftp.CurrentDirectory.Split('/').Length == 3)
                         {
                             if (folderItem.FileName != "_mavbkparts" && folderItem.FileName != "_temp" && folderItem.FileName != "_vs")
                             {
@@ -220,7 +219,7 @@ namespace Restore
                                 listviewitem.ImageIndex = 0;
                                 listRemote.Items.Add(listviewitem);
                             }
-                            Program.computername = _ftp.CurrentDirectory.ToString();
+                            Program.computername = _ftp.CurrentDirectory;
                         }
                         else
                         {
@@ -258,7 +257,7 @@ namespace Restore
                         //get version sub-dir path in local machine in cache so that we don't query the folder unneccessarily
 
                         //get the backup path from the _vs dir and substring to remove computername and base path
-                        string sourcePath = (Alphaleonis.Win32.Filesystem.Path.GetDirectoryName(_ftp.CurrentDirectory).ToString().Replace(@"\", "/") + "/").Substring(Program.computername.Length);
+                        string sourcePath = (Alphaleonis.Win32.Filesystem.Path.GetDirectoryName(_ftp.CurrentDirectory).Replace(@"\", "/") + "/").Substring(Program.computername.Length);
                         // destPath mirrors the current folder under the computer's "_vs" tree,
                         // which is where the version copies are looked up.
                         string destPath = Program.computername + "_vs/" + sourcePath + "/";
@@ -519,14 +518,13 @@ namespace Restore
                 if (string.IsNullOrEmpty(executablePath))
                     return;
 
-                Icon fileIcon = null;
-                bool isSmallIcon = true;
+                bool isLargeIcon = true;
                 if (currentSize == ImageSize.Small)
                 {
-                    isSmallIcon = false;
+                    isLargeIcon = false;
                 }
 
-                fileIcon = FileTypeAndIcon.RegisteredFileType.ExtractIconFromFile(executablePath, isSmallIcon);
+                Icon fileIcon = FileTypeAndIcon.RegisteredFileType.ExtractIconFromFile(executablePath, isLargeIcon);
 
 
                 if (fileIcon != null)
@@ -581,23 +579,22 @@ namespace Restore
                 // An item value of "0" means the most recent version. Any other value is the
                 // version number shown to the user.
                 itemData idata = (itemData)cmbversions.SelectedItem;
-                string mostrectverstr = idata._itemData.ToString();
-                string vce = "";
-                if (mostrectverstr == "0")
+                string selectedversion = idata._itemData.ToString();
+                string versiontext = "";
+                if (selectedversion == "0")
                 {
-                    vce = "(Most Recent)";
+                    versiontext = "(Most Recent)";
                 }
                 else
                 {
-                    vce = "(Version " + mostrectverstr + ")";
+                    versiontext = "(Version " + selectedversion + ")";
                 }
                
 
                 tempdownloaddir = txtrestorelocal.Text + @"\" + "_temp" + @"\";
-                bool isexists = System.IO.Directory.Exists(tempdownloaddir);
                 try
                 {
-                    if (!isexists)
+                    if (!System.IO.Directory.Exists(tempdownloaddir))
                     {
                         System.IO.Directory.CreateDirectory(tempdownloaddir);
                     }
@@ -616,7 +613,7 @@ namespace Restore
 
 
                 //start download status form
-                ProgressForm mystatus = new ProgressForm { lstremote = listRemote, _ftp = _ftp, versiontext = vce , versionnumber = Convert.ToInt32(((itemData)cmbversions.SelectedItem)._itemData.ToString())  , tempdownloaddir = tempdownloaddir };
+                ProgressForm mystatus = new ProgressForm { lstremote = listRemote, _ftp = _ftp, versiontext = versiontext , versionnumber = Convert.ToInt32(selectedversion)  , tempdownloaddir = tempdownloaddir };
                 // The trailing backslash lets ProgressForm append file names directly.
                 mystatus.downloaddir = txtrestorelocal.Text + @"\";
                 mystatus.triggertimer.Enabled = true;
@@ -628,14 +625,14 @@ namespace Restore
                 mystatus.Dispose();
 
             }
-            catch (Exception ecx)
+            catch (Exception ex)
             {
-                MessageBox.Show("Error: " + ecx.Message);
+                MessageBox.Show("Error: " + ex.Message);
                 return;
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnrestore_Click(object sender, EventArgs e)
         {
             doDownload();
         }
