@@ -57,19 +57,18 @@ namespace Restore
                         using (SQLiteConnection dbsqlcon = new SQLiteConnection("Data Source=" + Program.mavdbpath + "\\" + "settings.db"))
                         {
                             dbsqlcon.Open();
-                            string mysql = "select * FROM mysettings";
-                            var dbsqlcmd = new SQLiteCommand(mysql, dbsqlcon);
-                            using (SQLiteDataReader dbstrdr1 = dbsqlcmd.ExecuteReader())
+                            var dbsqlcmd = new SQLiteCommand("select * FROM mysettings", dbsqlcon);
+                            using (SQLiteDataReader dbsqlrdr = dbsqlcmd.ExecuteReader())
                             {
                                 // Only the first row of mysettings is read. With no row, the account
                                 // fields keep whatever values they already held.
-                                if (dbstrdr1.Read())
+                                if (dbsqlrdr.Read())
                                 {
-                                    Program.acc_username = dbstrdr1["uname"].ToString();
-                                    Program.acc_password = Crypto.DecryptStringAES(dbstrdr1["password"].ToString(), "SETTINGS_KEY_PLACEHOLDER");
-                                    Program.encryptionKey = dbstrdr1["encryption"].ToString();
+                                    Program.acc_username = dbsqlrdr["uname"].ToString();
+                                    Program.acc_password = Crypto.DecryptStringAES(dbsqlrdr["password"].ToString(), "SETTINGS_KEY_PLACEHOLDER");
+                                    Program.encryptionKey = dbsqlrdr["encryption"].ToString();
                                 }
-                                dbstrdr1.Close();
+                                dbsqlrdr.Close();
                             }
                             dbsqlcon.Close();
                         }
@@ -121,11 +120,11 @@ namespace Restore
                         {
                             //open the form to log in
                             Program.usedsettingsFile = false;
-                            Form1 newform1 = new Form1();
-                            newform1.ShowDialog();
+                            Form1 loginform = new Form1();
+                            loginform.ShowDialog();
                             // The login form decides what happens next.
-                            backgroundreturnstring = newform1.backgroundreturnstring;
-                            newform1.Dispose();
+                            backgroundreturnstring = loginform.backgroundreturnstring;
+                            loginform.Dispose();
                         }
 
                     }
@@ -133,10 +132,10 @@ namespace Restore
                     {
                         //open the form to log in
                         Program.usedsettingsFile = false;
-                        Form1 newform1 = new Form1();
-                        newform1.ShowDialog();
-                        backgroundreturnstring = newform1.backgroundreturnstring;
-                        newform1.Dispose();
+                        Form1 loginform = new Form1();
+                        loginform.ShowDialog();
+                        backgroundreturnstring = loginform.backgroundreturnstring;
+                        loginform.Dispose();
                     }
 
 
@@ -162,9 +161,9 @@ namespace Restore
                     }
 
                     _ftp.CurrentDirectory = directorytoload;
-                    List<FTPFileInfo> d1 = _ftp.GetDirectoryListing();
+                    List<FTPFileInfo> listing = _ftp.GetDirectoryListing();
 
-                    foreach (FTPFileInfo f in d1)
+                    foreach (FTPFileInfo f in listing)
                     {
                         if (!f.IsDirectory)
                         {
