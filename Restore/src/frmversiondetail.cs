@@ -69,8 +69,6 @@ namespace Restore
                 string vsfolder = Program.computername + "_vs/";
                 string backupfilename = Path.GetFileName(_ftp.CurrentDirectory + selectedfile);
                 string backup_fileparts_file = backupfilename + ".obprts";
-                string backup_vsbasexml_file = backupfilename + ".obpxml";
-                string basebackupfilename = backupfilename;
 
                 string vsfolderpath = "";
                 string backup_fileparts_folder = Program.computername + "_mavbkparts/";
@@ -94,17 +92,16 @@ namespace Restore
                     }
 
                 }
-                string fulllastfilepath = vsfolderpath + backupfilename;
                 //load the files
                 Program.myftp_checkconnection(_ftp);
                 // acc_versions must parse as an integer. Otherwise this throws and the catch below
                 // shows the error.
                 int numofv = Convert.ToInt32(Program.acc_versions);
 
-                string xmlfilename = System.IO.Path.GetTempPath() + "obl_" + Program.ToUnixTimestamp(DateTime.Now).ToString();
+                string xmlfilename = System.IO.Path.GetTempPath() + "obl_" + Program.ToUnixTimestamp(DateTime.Now);
                 int vcount = 0;
 
-                myftpversiondetails newvs = new myftpversiondetails();
+                myftpversiondetails newvs;
                
                 if (_ftp.FileExists(backup_fileparts_file))
                 {
@@ -160,8 +157,6 @@ namespace Restore
                     newvs = new myftpversiondetails();
                     newvs.Name = selectedfile;
                     newvs.modified = Convert.ToDateTime(selectedfilemodified);
-                    string selectedfilesizestring = Program.Removestring(selectedfilesize);
-
                     double dfilesize = Convert.ToDouble(Program.Removestring(selectedfilesize));
                     dfilesize = dfilesize * 1024;
                     //convert back to bytes
@@ -203,7 +198,7 @@ namespace Restore
                         if (_ftp.FileExists(currfilepartsfullpath) && _ftp.FileExists(currfilebasexmlfile))
                         {
                             //download the extra parts xml file
-                            xmlfilename = System.IO.Path.GetTempPath() + "obl_" + Program.ToUnixTimestamp(DateTime.Now).ToString();
+                            xmlfilename = System.IO.Path.GetTempPath() + "obl_" + Program.ToUnixTimestamp(DateTime.Now);
                             myftp_downloadfile(currfilepartsfullpath, xmlfilename);
 
                             string[] sparts = System.IO.File.ReadAllLines(xmlfilename)[1].Split(new char[] { '|' });
