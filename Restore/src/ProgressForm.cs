@@ -36,7 +36,7 @@ namespace Restore
         public int versionnumber = 0; // 0 means current version
         public string versiontext = "";
         String remotenamemd5 = "";
-        string startingDiretory = "";
+        string startingDirectory = "";
         DateTime restorestart;
         bool requestedunavailableversion = false;
         String[] livestatus = new String[8];
@@ -71,7 +71,7 @@ namespace Restore
                 livestatus[7] = e.ProgressPercentage + "";
             }
             livestatus[0] = e.BytesTransferred + "";
-            livestatus[2] = _ftp.KiloBytePeak.ToString("n" + 2);
+            livestatus[2] = _ftp.KiloBytePeak.ToString("n2");
 
         }
 
@@ -104,11 +104,11 @@ namespace Restore
         {
             for (int i = 0; i < lstremote.SelectedItems.Count; i++)
             {
-                if (lstremote.SelectedItems[i].ImageIndex == 1) //Folder
+                if (lstremote.SelectedItems[i].ImageIndex == 1) //Up
                 {
 
                 }
-                else if (lstremote.SelectedItems[i].ImageIndex > 1 && lstremote.SelectedItems[i].ImageIndex != 6) // Audio Files
+                else if (lstremote.SelectedItems[i].ImageIndex > 1 && lstremote.SelectedItems[i].ImageIndex != 6) // Files
                 {
                     selectedfiles.Add(lstremote.SelectedItems[i].Text);
                 }
@@ -137,7 +137,7 @@ namespace Restore
 
                 Program.myftp_checkconnection(_ftp);
                 Program.logThis("Restore Start", tempdownloaddir);
-                startingDiretory = _ftp.CurrentDirectory;
+                startingDirectory = _ftp.CurrentDirectory;
                 restorestart = DateTime.Now;
                 timerstatus.Enabled = true;
                 backgroundWorker1.RunWorkerAsync();
@@ -150,7 +150,7 @@ namespace Restore
             }
         }
 
-        public void myftp_downloaddirrecrusive(string sDir, bool firstrun = false)
+        public void myftp_downloaddirrecursive(string sDir, bool firstrun = false)
         {
             try
             {
@@ -283,7 +283,7 @@ namespace Restore
                         else
                             filesDownloaded++;
                     }
-                    myftp_downloaddirrecrusive(sDirorg + dir);
+                    myftp_downloaddirrecursive(sDirorg + dir);
                 }
             }
             catch (System.Exception e)
@@ -299,14 +299,13 @@ namespace Restore
             try
             {
                 _ftp.CurrentDirectory = dir + "/";
-                List<FTPFileInfo> ftpfileInfo = new List<FTPFileInfo>();
-                ftpfileInfo = _ftp.GetDirectoryListing();
+                List<FTPFileInfo> ftpfileInfo = _ftp.GetDirectoryListing();
                 while (_ftp.IsBusy) Thread.Sleep(100);
                 foreach (FTPFileInfo item in ftpfileInfo)
                 {
                     if (item.IsDirectory == true && item.FileName != ".." && item.FileName != ".")
                     {
-                        string[] processdir = _ftp.CurrentDirectory.ToString().Split('/');
+                        string[] processdir = _ftp.CurrentDirectory.Split('/');
                         if (processdir.Length == 3)
                         {
                             if (item.FileName == "_mavbkparts" || item.FileName == "_temp" || item.FileName == "_vs")
@@ -332,12 +331,11 @@ namespace Restore
 
         private List<string> ftp_getfiles(string dir)
         {
-            List<string> tempdirs = new List<string>();
+            List<string> tempfiles = new List<string>();
             try
             {
                 _ftp.CurrentDirectory = dir + "/";
-                List<FTPFileInfo> ftpfileInfo = new List<FTPFileInfo>();
-                ftpfileInfo = _ftp.GetDirectoryListing();
+                List<FTPFileInfo> ftpfileInfo = _ftp.GetDirectoryListing();
                 while (_ftp.IsBusy) Thread.Sleep(100);
                 foreach (FTPFileInfo item in ftpfileInfo)
                 {
@@ -346,26 +344,26 @@ namespace Restore
                         if (Path.GetExtension(item.FileName) == ".obpxml") continue; // dont process xml
                         if (Path.GetExtension(item.FileName) == ".obprts")
                         {
-                            string remoteparsefile = Path.GetFileNameWithoutExtension(item.FileName);
-                            if (!filewithpartsdl.Contains(_ftp.CurrentDirectory + remoteparsefile))
-                                filewithpartsdl.Add(_ftp.CurrentDirectory + remoteparsefile);
+                            string remotepartsfile = Path.GetFileNameWithoutExtension(item.FileName);
+                            if (!filewithpartsdl.Contains(_ftp.CurrentDirectory + remotepartsfile))
+                                filewithpartsdl.Add(_ftp.CurrentDirectory + remotepartsfile);
 
                             continue; // we add parts files already
                         }
-                        tempdirs.Add(item.FileName);
+                        tempfiles.Add(item.FileName);
                         totalFiles++;
 
                     }
 
                 }
 
-                return tempdirs;
+                return tempfiles;
             }
             catch (System.Exception E)
             {
                 System.Windows.Forms.MessageBox.Show("Error: " + E.Message);
                 triggerclose = true;
-                return tempdirs;
+                return tempfiles;
             }
         }
 
@@ -378,8 +376,7 @@ namespace Restore
                 string remotename = Path.GetFileName(filelocation);
 
                 string versionremotefile = remotename + ".V" + versionnumber;
-                string parsefile_finalname = remotename + ".obprts";
-                string parsefile_wversion = remotename + ".V" + versionnumber + ".obprts";
+                string partsfile_wversion = remotename + ".V" + versionnumber + ".obprts";
 
                 // GET PARTS FILE FOR THIS VERSION FIRST
                 string tocheckpartsdirfordownload = "";
@@ -395,7 +392,7 @@ namespace Restore
                 }
                 _ftp.CurrentDirectory = tocheckpartsdirfordownload;
                 while (_ftp.IsBusy) Thread.Sleep(100);
-                if (_ftp.FileExists(_ftp.CurrentDirectory + parsefile_wversion))
+                if (_ftp.FileExists(_ftp.CurrentDirectory + partsfile_wversion))
                 {
                     filewithpartsdl.Add(originaldir + remotename);
                     _ftp.CurrentDirectory = originaldir;
@@ -452,7 +449,7 @@ namespace Restore
 
         void decryptFile(String fname, String realname, string destination)
         {
-            String fnameorginal = fname;
+            String fnameoriginal = fname;
             try
             {
                 fname = tempdownloaddir + fname;
@@ -518,7 +515,7 @@ namespace Restore
                     {
                         Program.encryptionKey = passwordEntered;
 
-                        decryptFile(fnameorginal, realname, destination);
+                        decryptFile(fnameoriginal, realname, destination);
                     }
                     else
                         triggerclose = true;
@@ -556,7 +553,7 @@ namespace Restore
                 {
                     filewithpartsdl.Add(_ftp.CurrentDirectory + selectedfiles[selectedfiles.Count - 1]);
                     downloadfileswithParts();
-                    _ftp.CurrentDirectory = startingDiretory;
+                    _ftp.CurrentDirectory = startingDirectory;
                     while (_ftp.IsBusy) Thread.Sleep(100);
                 }
 
@@ -564,7 +561,7 @@ namespace Restore
                 {
                     filewithpartsdl.Add(_ftp.CurrentDirectory + selectedfiles[selectedfiles.Count - 1]);
                     downloadfileswithParts();
-                    _ftp.CurrentDirectory = startingDiretory;
+                    _ftp.CurrentDirectory = startingDirectory;
                     while (_ftp.IsBusy) Thread.Sleep(100);
                 }
                 else
@@ -623,11 +620,11 @@ namespace Restore
             {
                 lastdltypeprocessed = "directory";
                 while (_ftp.IsBusy) Thread.Sleep(100);
-                myftp_downloaddirrecrusive(startingDiretory + selectedDirs[selectedDirs.Count - 1], true);
-                _ftp.CurrentDirectory = startingDiretory;
+                myftp_downloaddirrecursive(startingDirectory + selectedDirs[selectedDirs.Count - 1], true);
+                _ftp.CurrentDirectory = startingDirectory;
                 while (_ftp.IsBusy) Thread.Sleep(100);
                 downloadfileswithParts(); // first we need to download all files with parts
-                _ftp.CurrentDirectory = startingDiretory;
+                _ftp.CurrentDirectory = startingDirectory;
                 while (_ftp.IsBusy) Thread.Sleep(100);
             }
         }
@@ -654,7 +651,7 @@ namespace Restore
 
                         String dir = Path.GetDirectoryName(f);
                         String filename = Path.GetFileName(f);
-                        String parsefile = f + ".obprts";
+                        String partsfile = f + ".obprts";
                         String xmlfile = f + ".obpxml";
                         String localxmlfile = tempdownloaddir + "_resource\\" + filename + ".obpxml"; // Filename of the XML File we produce
                         String localdeltafile = tempdownloaddir + "_resource\\" + filename + ".delta"; // filename of our delta file
@@ -698,11 +695,11 @@ namespace Restore
                                 string downloadthisxmlfile = "";
                                 string partsfilenomd5 = "";
                                 //Check current version do we have a parts file?
-                                if (_ftp.FileExists(parsefile))
+                                if (_ftp.FileExists(partsfile))
                                 {
                                     // Grab our PARTS file so we know where it is
                                     totalFiles++;
-                                    myftp_downloadfile(parsefile);
+                                    myftp_downloadfile(partsfile);
                                     string[] lines = System.IO.File.ReadAllLines(tempdownloaddir + remotenamemd5);
                                     string[] lnParts = lines[1].Split('|');
                                     try
@@ -752,7 +749,7 @@ namespace Restore
                                     else
                                     {
                                         downloadthisversion = filename;
-                                        downloadthispartsfile = parsefile;
+                                        downloadthispartsfile = partsfile;
                                         downloadthisxmlfile = xmlfile;
 
                                     }
@@ -761,7 +758,7 @@ namespace Restore
                                 else
                                 {
                                     downloadthisversion = filename;
-                                    downloadthispartsfile = parsefile;
+                                    downloadthispartsfile = partsfile;
                                     downloadthisxmlfile = xmlfile;
                                 }
                                 int totalprstoapply = currentversiontouse - versionnumber;
@@ -788,8 +785,7 @@ namespace Restore
                                 decryptFile(remotenamemd5, filename, localdeltafile);
                                 if (_ftp.FileExists(downloadthisxmlfile) && _ftp.FileExists(downloadthispartsfile))
                                 {
-                                    var removereadonly = removereadonlyFlag(localdeltafile);
-                                    if (!removereadonly)
+                                    if (!removereadonlyFlag(localdeltafile))
                                     {
                                         MessageBox.Show("Error removing ReadOnly attribute. We will be unable to apply delta. Restore for this file has been aborted. Please try again");
                                         continue;
@@ -826,15 +822,14 @@ namespace Restore
                                     for (int iv = 1; iv <= totalprstoapply; iv++)
                                     {
                                         livestatus[4] = "Downloading delta information..";
-                                        string removeextra = Program.computername + "_mavbkparts/" + partsfilenomd5 + ".V" + iv + ".obprt";
-                                        string removeextrafinal = tempdownloaddir + "_deltas\\" + partsfilenomd5 + ".V" + iv + ".obprt";
-                                        if (_ftp.FileExists(removeextra))
+                                        string remotepartfile = Program.computername + "_mavbkparts/" + partsfilenomd5 + ".V" + iv + ".obprt";
+                                        string localpartfile = tempdownloaddir + "_deltas\\" + partsfilenomd5 + ".V" + iv + ".obprt";
+                                        if (_ftp.FileExists(remotepartfile))
                                         {
                                             totalFiles++;
-                                            myftp_downloadfile(removeextra);
-                                            decryptFile(remotenamemd5, Path.GetFileName(removeextra), removeextrafinal);
-                                            var removereadonly2 = removereadonlyFlag(removeextrafinal);
-                                            if (!removereadonly2)
+                                            myftp_downloadfile(remotepartfile);
+                                            decryptFile(remotenamemd5, Path.GetFileName(remotepartfile), localpartfile);
+                                            if (!removereadonlyFlag(localpartfile))
                                             {
                                                 MessageBox.Show("Error removing ReadOnly attribute. We will be unable to apply delta. The version you requested restored may not be accurate. Please try again");
                                             }
@@ -860,7 +855,6 @@ namespace Restore
                                 }
                                 if (File.Exists(tempdownloaddir + "_resource\\" + filename + ".delta2"))
                                 {
-                                    string logit = tempdownloaddir + "_resource\\" + filename + ".delta2";
                                     File.Move(tempdownloaddir + "_resource\\" + filename + ".delta2", dirchangevs); // decrypted file
 
                                 }
@@ -934,7 +928,7 @@ namespace Restore
         {
             String dir = Path.GetDirectoryName(f);
             String filename = Path.GetFileName(f);
-            String parsefile = f + ".obprts";
+            String partsfile = f + ".obprts";
             String xmlfile = f + ".obpxml";
             String localxmlfile = tempdownloaddir + "_resource\\" + filename + ".obpxml"; // Filename of the XML File we produce
             String localdeltafile = tempdownloaddir + "_resource\\" + filename + ".delta"; // filename of our delta file
@@ -972,11 +966,11 @@ namespace Restore
                 myftp_downloadfile(f);
                 decryptFile(remotenamemd5, filename, localdeltafile);
 
-                if (_ftp.FileExists(parsefile) && _ftp.FileExists(xmlfile))
+                if (_ftp.FileExists(partsfile) && _ftp.FileExists(xmlfile))
                 {
                     totalFiles++;
                     // Grab our PARTS file so we know where it is
-                    myftp_downloadfile(parsefile);
+                    myftp_downloadfile(partsfile);
                     string[] lines = System.IO.File.ReadAllLines(tempdownloaddir + remotenamemd5);
                     string[] lnParts = lines[1].Split('|');
                     try
@@ -996,13 +990,13 @@ namespace Restore
                     for (int i = 1; i <= totalver; i++)
                     {
                         livestatus[4] = "Downloading delta information..";
-                        string removeextra = Program.computername + "_mavbkparts/" + lnParts[3] + ".V" + i + ".obprt";
-                        string removeextrafinal = tempdownloaddir + "_deltas\\" + lnParts[3] + ".V" + i + ".obprt";
-                        if (_ftp.FileExists(removeextra))
+                        string remotepartfile = Program.computername + "_mavbkparts/" + lnParts[3] + ".V" + i + ".obprt";
+                        string localpartfile = tempdownloaddir + "_deltas\\" + lnParts[3] + ".V" + i + ".obprt";
+                        if (_ftp.FileExists(remotepartfile))
                         {
                             totalFiles++;
-                            myftp_downloadfile(removeextra);
-                            decryptFile(remotenamemd5, Path.GetFileName(removeextra), removeextrafinal);
+                            myftp_downloadfile(remotepartfile);
+                            decryptFile(remotenamemd5, Path.GetFileName(remotepartfile), localpartfile);
                         }
                     }
                     // Make a copy of our localdeltafile
@@ -1108,7 +1102,7 @@ namespace Restore
                     backgroundWorker1.RunWorkerAsync();
                     return;
                 }
-                _ftp.CurrentDirectory = startingDiretory;
+                _ftp.CurrentDirectory = startingDirectory;
                 while (_ftp.IsBusy) Thread.Sleep(100);
             }
 
@@ -1121,11 +1115,11 @@ namespace Restore
             if (totalFiles > filesDownloaded)
             {
                 Program.logThis("Restore Complete but was unable to download all files", tempdownloaddir);
-                DialogResult stopserver = MessageBox.Show("Restore Complete. But we were unable to download all files. Please run restore again, so we can try to download the missing files. Would you like to view the files restored so far?" + extra, "View Restored Files", MessageBoxButtons.YesNo);
+                DialogResult viewrestored = MessageBox.Show("Restore Complete. But we were unable to download all files. Please run restore again, so we can try to download the missing files. Would you like to view the files restored so far?" + extra, "View Restored Files", MessageBoxButtons.YesNo);
                 timerstatus.Enabled = false;
-                _ftp.CurrentDirectory = startingDiretory;
+                _ftp.CurrentDirectory = startingDirectory;
                 while (_ftp.IsBusy) Thread.Sleep(100);
-                if (stopserver == DialogResult.Yes)
+                if (viewrestored == DialogResult.Yes)
                     Process.Start(downloaddir);
                 Close();
             }
@@ -1133,11 +1127,11 @@ namespace Restore
             if (totalFiles == filesDownloaded)
             {
                 Program.logThis("Restore Complete", tempdownloaddir);
-                DialogResult stopserver = MessageBox.Show("Restore Complete. Would you like to view restored files?" + extra, "View Restored Files", MessageBoxButtons.YesNo);
+                DialogResult viewrestored = MessageBox.Show("Restore Complete. Would you like to view restored files?" + extra, "View Restored Files", MessageBoxButtons.YesNo);
                 timerstatus.Enabled = false;
-                _ftp.CurrentDirectory = startingDiretory;
+                _ftp.CurrentDirectory = startingDirectory;
                 while (_ftp.IsBusy) Thread.Sleep(100);
-                if (stopserver == DialogResult.Yes)
+                if (viewrestored == DialogResult.Yes)
                     Process.Start(downloaddir);
                 Close();
             }
@@ -1147,7 +1141,7 @@ namespace Restore
                 MessageBox.Show("An error occurred during the restore. Please try again");
                 timerstatus.Enabled = false;
 
-                _ftp.CurrentDirectory = startingDiretory;
+                _ftp.CurrentDirectory = startingDirectory;
                 while (_ftp.IsBusy) Thread.Sleep(100);
                 Close();
             }
