@@ -12,10 +12,10 @@ namespace Restore
         {
             col = 0;
         }
-        public ListViewItemComparer(int column, bool b)
+        public ListViewItemComparer(int column, bool ascending)
         {
             col = column;
-            bAsc = b;
+            bAsc = ascending;
         }
         /// <summary>
         /// Compares column text as strings, so numbers and dates sort as text and "10" comes before
