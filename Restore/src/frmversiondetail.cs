@@ -66,7 +66,6 @@ namespace Restore
         {
             try
             {
-                string vsfolder = Program.computername + "_vs/";
                 string backupfilename = Path.GetFileName(_ftp.CurrentDirectory + selectedfile);
                 string backup_fileparts_file = backupfilename + ".obprts";
 
