@@ -169,7 +169,7 @@ namespace Tests
         /// <summary>Restores the named rows as doDownload hands them to ProgressForm, and waits for the transfer.</summary>
         private ProgressForm Restore(frmfiles files, int version, params string[] names)
         {
-            Pick(files, names);
+            Select(List(files), names);
             var progress = new ProgressForm
             {
                 lstremote = List(files), _ftp = Forms.Field<FTP>(files, "_ftp"), versionnumber = version,
@@ -188,18 +188,10 @@ namespace Tests
             return progress;
         }
 
-        /// <summary>Selects the rows to restore; ProgressForm keeps what is left of an earlier restore.</summary>
-        private static void Pick(frmfiles files, string[] names)
-        {
-            Select(List(files), names);
-            ProgressForm.selectedfiles.Clear();
-            ProgressForm.selectedDirs.Clear();
-        }
-
         /// <summary>Restores the named rows into the destination with the Restore button, as the program does.</summary>
         private void Download(frmfiles files, params string[] names)
         {
-            Pick(files, names);
+            Select(List(files), names);
             Forms.Field<TextBox>(files, "txtrestorelocal").Text = _destination;
             Forms.Call(files, "btnrestore_Click");
         }
@@ -428,6 +420,11 @@ namespace Tests
                 Assert.Equal("report v3", Restored("PC1 (Most Recent)/Docs/report.txt"));
                 Assert.False(File.Exists(Path.Combine(_destination, "PC1 (Most Recent)/Docs/Sub/notes.txt")));
                 Assert.DoesNotContain("Restore Complete", File.ReadAllText(Path.Combine(_destination, "_temp", "restore.log")));
+
+                // the next restore brings its own selection alone, not what the cancelled one left
+                Answering(() => Download(files, "big.bin"), caption => DialogResult.No);
+                Assert.Equal(BackupServerFixture.Version(2), File.ReadAllBytes(Path.Combine(_destination, "PC1 (Most Recent)/Docs/big.bin")));
+                Assert.False(File.Exists(Path.Combine(_destination, "PC1 (Most Recent)/Docs/Sub/notes.txt")));
             }
         }
 

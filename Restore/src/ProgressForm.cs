@@ -102,6 +102,8 @@ namespace Restore
 
         public void triggerDownload()
         {
+            selectedfiles.Clear();
+            selectedDirs.Clear();
             for (int i = 0; i < lstremote.SelectedItems.Count; i++)
             {
                 if (lstremote.SelectedItems[i].ImageIndex == 1) //Up
