@@ -195,7 +195,14 @@ namespace KellermanSoftware.NetFtpLibrary
                 }
                 catch (Exception)
                 {
-                    // a failed or cancelled transfer ends without the complete event
+                    // a failed or cancelled transfer ends without the complete event; a cancelled one leaves the
+                    // server's reply to the stopped transfer unread, so the connection is made anew in the same folder
+                    if (_cancel)
+                    {
+                        var folder = _currentDirectory;
+                        Connect();
+                        _currentDirectory = folder;
+                    }
                 }
                 finally
                 {
